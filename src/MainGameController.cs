@@ -147,6 +147,7 @@ public class MainGameController : MonoBehaviour
         var go = Instantiate(humanPrefab, humanContainer);
         // Each grid cell is one local unit apart.
         go.transform.localPosition = new Vector3(indexRow, 0, indexCol);
+        myHumanList.Add(go.GetComponent<MyHumanController>());
 
         Debug.Log("indexRow " + indexRow + " indexCol " + indexCol);
     }

@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using MoreMountains.NiceVibrations;
 
 /// <summary>
 /// Drives every screen of a run: home with the upgrade panel, the in-race bar, the rank and fail
@@ -79,10 +80,15 @@ public class WindCanvasController : MonoBehaviour
     private int moneySaveFactor = 1;
 
     /// <summary>
-    /// True while the dialog on screen pays offline earnings. The collect buttons then close
-    /// nothing and reload nothing, so the home screen stays as it is.
+    /// True while the dialog on screen pays offline earnings. The collect buttons then close the
+    /// dialog and reload nothing, so the home screen stays with the new money.
     /// </summary>
     private bool isOfflineMoneyDialog = false;
+
+    /// <summary>
+    /// The amount the money dialog shows, which the collect buttons pay.
+    /// </summary>
+    private int dialogMoney = 0;
 
     void Start()
     {
@@ -92,18 +98,17 @@ public class WindCanvasController : MonoBehaviour
         this.FailView.SetActive(false);
         this.moneyDialog.SetActive(false);
 
-        // The sum saved here is recomputed from the rider, not taken from the amount the dialog
-        // shows. Offline earnings are shown but not added by this handler.
+        // Pays the amount the dialog shows, race money or offline earnings.
         this.collectMoneyBtn.onClick.AddListener(() =>
         {
-            // save current level money
-            WindGameManager.SaveMoney(this.riderScript.GetCurrentLevelMoney() * moneySaveFactor);
+            WindGameManager.SaveMoney(this.dialogMoney);
 
             // The flag is cleared before returning, so a later race result is paid in the normal
             // way.
             if(isOfflineMoneyDialog)
             {
                 isOfflineMoneyDialog = false;
+                this.CloseOfflineMoneyDialog();
                 return;
             }
 
@@ -117,14 +122,14 @@ public class WindCanvasController : MonoBehaviour
             // fivefold sum without an ad being shown.
             if (UnityEngine.Advertisements.Advertisement.IsReady())
             {
-                // save current level money
-                WindGameManager.SaveMoney(this.riderScript.GetCurrentLevelMoney() * moneySaveFactor * 5);
+                WindGameManager.SaveMoney(this.dialogMoney * 5);
 
                 MyAdsHelper.instance.ShowRewardedAd(MyAdsHelper.AdsRewardType.Money);
 
                 if (isOfflineMoneyDialog)
                 {
                     isOfflineMoneyDialog = false;
+                    this.CloseOfflineMoneyDialog();
                     return;
                 }
 
@@ -137,6 +142,13 @@ public class WindCanvasController : MonoBehaviour
         // This runs after the panel is set up, so the offline dialog opens over a home screen that
         // is already filled in.
         this.CheckOfflineMoneyEarning();
+    }
+
+    private void CloseOfflineMoneyDialog()
+    {
+        this.moneyDialog.SetActive(false);
+        this.ChangePanelView(this.currentPanelIndex);
+        this.CheckPanelRedPoints();
     }
 
     private void CheckOfflineMoneyEarning()
@@ -279,7 +291,8 @@ public class WindCanvasController : MonoBehaviour
 
 
         // Grey means vibration is off and orange means on. The colour is set again after every
-        // toggle so it matches the stored flag.
+        // toggle so it matches the stored flag, and the haptics follow the flag.
+        MMVibrationManager.SetHapticsActive(!WindGameManager.IsRemoveVibrate());
         if(WindGameManager.IsRemoveVibrate())
         {
             settingsVibrateBtn.GetComponent<Image>().color = ColorTools.HexToColor("8C8C8C");
@@ -291,6 +304,7 @@ public class WindCanvasController : MonoBehaviour
         this.settingsVibrateBtn.onClick.AddListener(() =>
         {
             WindGameManager.SwitchRemoveVibrateFlag();
+            MMVibrationManager.SetHapticsActive(!WindGameManager.IsRemoveVibrate());
             if (WindGameManager.IsRemoveVibrate())
             {
                 settingsVibrateBtn.GetComponent<Image>().color = ColorTools.HexToColor("8C8C8C");
@@ -542,6 +556,7 @@ public class WindCanvasController : MonoBehaviour
         // Shown amounts include the place multiplier. For example, 100 earned in first place shows
         // 800 and 4000 for the fivefold offer.
         userMoney *= this.moneySaveFactor;
+        this.dialogMoney = userMoney;
         this.moneyDialog.transform.Find("MoneyText").GetComponent<Text>().text = string.Format("{0}", WindGameManager.ConvertMoneyFormat(userMoney));
         this.moneyDialog.transform.Find("CollectBtn/MoneyText").GetComponent<Text>().text = string.Format("{0}", WindGameManager.ConvertMoneyFormat(userMoney));
         this.moneyDialog.transform.Find("FiveFoldBtn/MoneyText").GetComponent<Text>().text = string.Format("{0}", WindGameManager.ConvertMoneyFormat(userMoney * 5));
