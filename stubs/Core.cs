@@ -78,7 +78,6 @@ namespace UnityEngine
         }
 
         public Transform transform => (Transform)components[0];
-        public GameObject gameObject => this;
         public bool activeSelf => activeFlag;
 
         public bool activeInHierarchy =>
@@ -317,7 +316,6 @@ namespace UnityEngine
 
         public Vector3 forward => rotation * Vector3.forward;
         public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
 
         public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
 

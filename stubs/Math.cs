@@ -157,8 +157,6 @@ namespace UnityEngine
             Vector3 t = Vector3.Cross(u, v) * 2;
             return v + t * q.w + Vector3.Cross(u, t);
         }
-
-        public override string ToString() => eulerAngles.ToString();
     }
 
     public struct Color

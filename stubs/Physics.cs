@@ -78,7 +78,6 @@ namespace UnityEngine
     {
         public Collider collider;
         public ContactPoint[] contacts;
-        public GameObject gameObject => collider.gameObject;
     }
 
     public struct Ray
@@ -98,7 +97,6 @@ namespace UnityEngine
         public Collider collider;
         public Vector3 point;
         public float distance;
-        public Transform transform => collider.transform;
     }
 
     public static class LayerMask

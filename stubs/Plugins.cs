@@ -55,7 +55,11 @@ namespace MoreMountains.NiceVibrations
     {
         static bool active = true;
 
-        public static void SetHapticsActive(bool value) => active = value;
+        public static void SetHapticsActive(bool value)
+        {
+            active = value;
+            System.Console.WriteLine($"[haptic] haptics {(value ? "on" : "off")}");
+        }
 
         public static void Haptic(HapticTypes type)
         {
