@@ -1,10 +1,8 @@
 // Stand-in for the Unity engine's object model: Object (a destroyed object equals null),
 // GameObject, Component, Behaviour, MonoBehaviour and Transform, with the members the scripts call.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {

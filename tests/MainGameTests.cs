@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using CALNELIA.XRay;
 using EngineHost;
 using UnityEngine;
 using Xunit;
