@@ -127,15 +127,15 @@ namespace EngineHost
         public static void Pinch(Vector2 a, Vector2 b)
         {
             bool begin = Input.touches.Count < 2;
+            if (begin)
+            {
+                Input.touches.Clear();
+            }
             Vector2[] at = { a, b };
             for (int i = 0; i < 2; i++)
             {
                 Vector2 last = begin ? at[i] : Input.touches[i].position;
                 Touch t = new Touch { fingerId = i, position = at[i], deltaPosition = at[i] - last, phase = begin ? TouchPhase.Began : TouchPhase.Moved };
-                if (begin && i == 0)
-                {
-                    Input.touches.Clear();
-                }
                 if (begin)
                 {
                     Input.touches.Add(t);
