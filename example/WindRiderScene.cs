@@ -1,3 +1,4 @@
+using System.Linq;
 using EngineHost;
 using TMPro;
 using UnityEngine;
@@ -96,10 +97,17 @@ public static class WindRiderScene
             .Set("windCanvas", canvas).Set("windContainer", container).Set("cameraFollowScript", follow).Set("fXHelper", fx);
 
         Shown.Views("HomeView", "SettingsView", "GameView", "RankView", "FailView", "MoneyDialog");
+        Transform ui = canvas.transform;
         Shown.Bodies = () => new[]
         {
             $"player at {rig.transform.position} speed {player.GetCurrentSpeed():0.0}{(rig.activeSelf ? "" : " (waiting)")}, broom at {broom.transform.position}",
-        };
+            ui.Find("HomeView").gameObject.activeSelf ? "red points: " + string.Join(", ", ui.Find("HomeView/BottomView").Cast<Transform>()
+                .Where(t => t.GetChild(0).gameObject.activeSelf).Select(t => t.name)) : null,
+            ui.Find("HomeView/SettingsView").gameObject.activeInHierarchy
+                ? $"VibrateBtn colour {ui.Find("HomeView/SettingsView/VibrateBtn").GetComponent<Image>().color}" : null,
+            ui.Find("GameView").gameObject.activeSelf ? $"progress {ui.Find("GameView/TopBarView/DistanceView/ProgressImg")
+                .GetComponent<Image>().fillAmount:0.00}, camera at {camera.transform.position}" : null,
+        }.Where(line => line != null);
     }
 
     static WindCanvasController BuildCanvas(PlayerRiderScript player, WindContainerController container)
@@ -116,7 +124,7 @@ public static class WindRiderScene
         for (int i = 0; i < 4; i++)
         {
             tabs[i] = Btn(bottom, tabNames[i]);
-            Node("RedPoint", tabs[i].transform).Add<Image>();
+            Node("RedPoint", tabs[i].transform, active: i < 3).Add<Image>();
             Node("Icon", tabs[i].transform).Add<Image>();
         }
         Transform panel = Node("Panel", home.transform).transform;
