@@ -95,13 +95,13 @@ public class GlobalTouchManager : MonoBehaviour {
     }
 
 
-    void FixedUpdate()
+    void Update()
     {
         // Touches that start over a UI element are ignored.
         if (!IsTouchValid()) return;
 
         // Two or more fingers always mean scaling, so panning and picking are skipped for that
-        // step.
+        // frame.
         if (isModelMoveable && Input.touchCount >= 2)
         {
             DoModelScale();

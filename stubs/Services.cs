@@ -100,8 +100,8 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// The host sets the touches and presses; they move on to the next phase at the end of a frame
-    /// that ran a physics step, so FixedUpdate and Update both see them.
+    /// The host sets the touches and presses; they move on to the next phase at the end of every
+    /// frame.
     /// </summary>
     public static class Input
     {
@@ -113,12 +113,8 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) => button == 0 && mouseDown;
         public static bool anyKeyDown => keyDown || mouseDown;
 
-        internal static void EndFrame(bool fixedStep)
+        internal static void EndFrame()
         {
-            if (!fixedStep)
-            {
-                return;
-            }
             mouseDown = keyDown = false;
             touches.RemoveAll(t => t.phase == TouchPhase.Ended);
             for (int i = 0; i < touches.Count; i++)

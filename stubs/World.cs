@@ -174,7 +174,7 @@ namespace UnityEngine
                 sceneToLoad = null;
                 LoadNow(name);
             }
-            Input.EndFrame(fixedStep);
+            Input.EndFrame();
             return fixedStep;
         }
 

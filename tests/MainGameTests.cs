@@ -66,13 +66,15 @@ public class MainGameTests
     public void TapSelectsADancerDragOnTheGroundPansAndPinchScalesTheDancer()
     {
         Start("MainGame");
+        // Frames and physics steps are in step here, so the tap's first frame runs no physics step.
+        Assert.Equal(Time.time, Time.fixedTime, 4);
         TapDancer("Human_3");
         Assert.Equal("Human_3", Touch.SelectedModelName);
         Vector3 camera = Camera.main.transform.position;
         Host.Pointer("down", new Vector2(540, 400));
         Host.Pointer("drag", new Vector2(540, 100));
         Host.Pointer("up", new Vector2(540, 100));
-        Assert.True(Camera.main.transform.position.z < camera.z - 1);
+        Assert.Equal(camera.z - 1, Camera.main.transform.position.z, 3);
         Pinch(200, 400);
         Assert.Equal(1.4f, Obj("HumanContainer/Human_3").transform.localScale.x, 3);
         Assert.False(Touch.IsDoubleClick());
