@@ -118,22 +118,25 @@ public class WindCanvasController : MonoBehaviour
 
         this.fivefoldMoneyBtn.onClick.AddListener(() =>
         {
-            // With no advert ready, the button does nothing. This guards against paying the
-            // fivefold sum without an ad being shown.
+            // With no advert ready, the button does nothing. The fivefold sum is paid only once the
+            // rewarded ad has been watched to the end; a skipped ad leaves the dialog as it is.
             if (UnityEngine.Advertisements.Advertisement.IsReady())
             {
-                WindGameManager.SaveMoney(this.dialogMoney * 5);
+                MyAdsHelper.instance.RewardAdsMoneyEvent = () =>
+                {
+                    WindGameManager.SaveMoney(this.dialogMoney * 5);
+
+                    if (isOfflineMoneyDialog)
+                    {
+                        isOfflineMoneyDialog = false;
+                        this.CloseOfflineMoneyDialog();
+                        return;
+                    }
+
+                    UnityEngine.SceneManagement.SceneManager.LoadScene("MyWindRider");
+                };
 
                 MyAdsHelper.instance.ShowRewardedAd(MyAdsHelper.AdsRewardType.Money);
-
-                if (isOfflineMoneyDialog)
-                {
-                    isOfflineMoneyDialog = false;
-                    this.CloseOfflineMoneyDialog();
-                    return;
-                }
-
-                UnityEngine.SceneManagement.SceneManager.LoadScene("MyWindRider");
             }
         });
 

@@ -39,6 +39,7 @@ namespace EngineHost
             Input.touches.Clear();
             Input.mouseDown = Input.keyDown = EventSystem.pointerOnUI = false;
             Advertisement.ready = Advertisement.isInitialized = false;
+            Advertisement.shownResult = ShowResult.Finished;
         }
 
         public static void Load(string scene) => World.LoadNow(scene);

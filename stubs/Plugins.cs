@@ -16,11 +16,13 @@ namespace UnityEngine.Advertisements
     }
 
     /// <summary>
-    /// Prints one line per call; no advert is ready unless a test sets ready.
+    /// Prints one line per call; no advert is ready unless a test sets ready. A shown advert reports
+    /// shownResult, which a test may set to a skip.
     /// </summary>
     public static class Advertisement
     {
         internal static bool ready;
+        internal static ShowResult shownResult = ShowResult.Finished;
 
         public static bool isInitialized { get; internal set; }
 
@@ -40,7 +42,7 @@ namespace UnityEngine.Advertisements
 
         public static void Show(string placementId, ShowOptions options)
         {
-            ShowResult result = ready ? ShowResult.Finished : ShowResult.Failed;
+            ShowResult result = ready ? shownResult : ShowResult.Failed;
             System.Console.WriteLine($"[ads] show {placementId}: {result}");
             options?.resultCallback?.Invoke(result);
         }

@@ -112,6 +112,13 @@ public class WindRiderTests
         Assert.True(On(Home));
         Assert.Equal("$25", Text(Home + "/MyMoneyText"));
 
+        Start("MyWindRider", (WindGameManager.LAST_OPEN_TIMESTAMP, (DateTools.GetTimeStamp(true) - 1500).ToString()));
+        Host.Wait(1f);
+        Advertisement.ready = true;
+        Host.Tap("FiveFoldBtn");
+        Assert.Equal(125, WindGameManager.GetCurrentMoney());
+        Assert.False(On(Dialog));
+
         Start("MyWindRider", (WindGameManager.LAST_OPEN_TIMESTAMP, (DateTools.GetTimeStamp(true) - 590).ToString()));
         Host.Wait(1f);
         Assert.False(On(Dialog));
@@ -217,6 +224,12 @@ public class WindRiderTests
         Player.CollideGameOver();
         Until(() => On(Dialog), 3f);
         Advertisement.ready = true;
+        Advertisement.shownResult = ShowResult.Skipped;
+        Host.Tap("FiveFoldBtn");
+        Assert.Equal(0, WindGameManager.GetCurrentMoney());
+        Assert.True(On(Dialog));
+
+        Advertisement.shownResult = ShowResult.Finished;
         string output = Output(() => Host.Tap("FiveFoldBtn"));
         Assert.Equal(150, WindGameManager.GetCurrentMoney());
         Assert.Contains("[ads] show rewardedVideo: Finished", output);
