@@ -190,6 +190,7 @@ public class CirclePoolCanvas : MonoBehaviour
         gameView.SetActive(false);
         failCube.SetActive(true);
         // Failing resets only the score; completed levels are kept.
+        totalScore = 0;
         PlayerPrefs.SetInt(SCORE_CURRENT, 0);
         PlayerPrefs.SetInt(SHOW_FAIL_ADS, 1);
     }

@@ -129,12 +129,14 @@ public class CirclePoolTests
     public void UsedUpBallsFailButAClearedArenaWinsEvenOnTheLastBall()
     {
         StartGame((CirclePoolCanvas.SCORE_CURRENT, 12));
+        Canvas.UpdateScoreText(3);
         for (int i = 0; i < 3; i++)
         {
             Canvas.ReducePlayerBallsCount();
         }
         Get<CirclePoolContainer>("CirclePoolContainer").BlowUpAllPins();
         Assert.True(On("FailCube"));
+        Host.Wait(0.5f);
         Assert.Equal((0, 1), (PlayerPrefs.GetInt(CirclePoolCanvas.SCORE_CURRENT), PlayerPrefs.GetInt(CirclePoolCanvas.SHOW_FAIL_ADS)));
 
         StartGame();
