@@ -218,8 +218,8 @@ public class AIRiderScript : MonoBehaviour {
     // before it.
     int totalSkinCount = characterTrans.childCount - 1;
     int skinIndex = totalSkinCount;
-    // The int overload excludes the upper bound, so with 5 children the index is 0 to 2.
-    skinIndex = Random.Range(0, skinIndex - 1);
+    // The int overload excludes the upper bound, so with 5 children the index is 0 to 3.
+    skinIndex = Random.Range(0, skinIndex);
     for(int i = 0; i < characterTrans.childCount -1; i++)
     {
       if(i == skinIndex)

@@ -350,10 +350,9 @@ public class WindCanvasController : MonoBehaviour
             this.panelTitleText.text = "MAXSPEED";
             this.panelLevelText.text = string.Format("LVL.{0}", currentLevel);
             this.panelValueText.text = string.Format("{0}M/H", WindGameManager.GetMaxSpeedValue(currentLevel));
-            // This is the gain over level 1 as a fraction of the current value. It is not a
-            // percentage, despite the "%" sign. For example, 150 against a base of 100 gives
-            // 0.333.
-            float rateUp = (WindGameManager.GetMaxSpeedValue(currentLevel) - WindGameManager.GetMaxSpeedValue(1)) * 1.0f / WindGameManager.GetMaxSpeedValue(currentLevel);
+            // This is the gain over level 1 as a percentage of the level 1 value. For example, 150
+            // against a base of 100 gives 50.
+            float rateUp = (WindGameManager.GetMaxSpeedValue(currentLevel) - WindGameManager.GetMaxSpeedValue(1)) * 100.0f / WindGameManager.GetMaxSpeedValue(1);
             this.panelRateText.text = string.Format("+{0}%", rateUp.ToString("0.000"));
             this.panelBuyMoneyText.text = string.Format("{0}", WindGameManager.ConvertMoneyFormat(WindGameManager.GetNextMaxSpeedMoney(currentLevel)));
         }
@@ -363,7 +362,7 @@ public class WindCanvasController : MonoBehaviour
             this.panelTitleText.text = "SPEED UP";
             this.panelLevelText.text = string.Format("LVL.{0}", currentLevel);
             this.panelValueText.text = string.Format("{0}G", WindGameManager.GetSpeedUpValue(currentLevel).ToString("0.00"));
-            float rateUp = (WindGameManager.GetSpeedUpValue(currentLevel) - WindGameManager.GetSpeedUpValue(1)) * 1.0f / WindGameManager.GetSpeedUpValue(currentLevel);
+            float rateUp = (WindGameManager.GetSpeedUpValue(currentLevel) - WindGameManager.GetSpeedUpValue(1)) * 100.0f / WindGameManager.GetSpeedUpValue(1);
             this.panelRateText.text = string.Format("+{0}%", rateUp.ToString("0.000"));
             this.panelBuyMoneyText.text = string.Format("{0}", WindGameManager.ConvertMoneyFormat(WindGameManager.GetNextSpeedUpMoney(currentLevel)));
         }
@@ -373,7 +372,7 @@ public class WindCanvasController : MonoBehaviour
             this.panelTitleText.text = "MONEY EARNING";
             this.panelLevelText.text = string.Format("LVL.{0}", currentLevel);
             this.panelValueText.text = string.Format("{0}X", WindGameManager.GetMoneyEarningValue(currentLevel));
-            float rateUp = (WindGameManager.GetMoneyEarningValue(currentLevel) - WindGameManager.GetMoneyEarningValue(1)) * 1.0f / WindGameManager.GetMoneyEarningValue(currentLevel);
+            float rateUp = (WindGameManager.GetMoneyEarningValue(currentLevel) - WindGameManager.GetMoneyEarningValue(1)) * 100.0f / WindGameManager.GetMoneyEarningValue(1);
             this.panelRateText.text = string.Format("+{0}%", rateUp.ToString("0.000"));
             this.panelBuyMoneyText.text = string.Format("{0}", WindGameManager.ConvertMoneyFormat(WindGameManager.GetNextMoneyEarningMoney(currentLevel)));
         }
@@ -448,8 +447,9 @@ public class WindCanvasController : MonoBehaviour
         this.GameView.SetActive(false);
         this.RankView.SetActive(true);
 
+        int raceLevel = WindGameManager.GetCurrentLevel();
         this.LoadRankList();
-        this.RankView.transform.Find("RaceLevelText").GetComponent<Text>().text = string.Format("RACE {0}", WindGameManager.GetCurrentLevel());
+        this.RankView.transform.Find("RaceLevelText").GetComponent<Text>().text = string.Format("RACE {0}", raceLevel);
 
         StartCoroutine(this.ShowMoneyDialog(userMoney, 1.0f));
     }

@@ -201,7 +201,7 @@ public class WindRiderTests
         int earned = int.Parse(Text($"Canvas/RankView/RankListView/Row{place + 1}/MoneyText").Trim('$').Replace(",", ""));
         int paid = earned * new[] { 8, 4, 2, 1, 1 }[place];
         int level = place <= 2 ? 2 : 1;
-        Assert.Equal((level, $"RACE {level}"), (WindGameManager.GetCurrentLevel(), Text("Canvas/RankView/RaceLevelText")));
+        Assert.Equal((level, "RACE 1"), (WindGameManager.GetCurrentLevel(), Text("Canvas/RankView/RaceLevelText")));
         Assert.Equal(WindGameManager.ConvertMoneyFormat(paid), Text(Dialog + "/CollectBtn/MoneyText"));
 
         Host.Tap("FiveFoldBtn");

@@ -50,6 +50,12 @@ public class MKXRayCopyPropertiesRuntime : MonoBehaviour {
         }
     }
 
+    void OnDestroy () {
+        for (int i = 0; i < dst.Length; i++) {
+            Destroy(dst[i]);
+        }
+    }
+
 }
 
 }
