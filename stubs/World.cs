@@ -168,14 +168,15 @@ namespace UnityEngine
             RunCoroutines();
             Broadcast("LateUpdate");
             RunDestroys();
-            if (sceneToLoad != null)
+            string name = sceneToLoad;
+            if (name != null)
             {
-                string name = sceneToLoad;
                 sceneToLoad = null;
                 LoadNow(name);
             }
             Input.EndFrame();
-            return fixedStep;
+            // The host stops at no frame that loads a scene, so what it shows next has started.
+            return fixedStep && name == null;
         }
 
         /***************************** COROUTINES AND INVOKE *****************************/
