@@ -48,7 +48,6 @@ public class AIRiderScript : MonoBehaviour {
   public void StartFly()
   {
     playerRiderScript = playerTrans.GetComponent<PlayerRiderScript>();
-    float playerMaxSpeed = WindGameManager.GetRaceLevelEnemySpeed();
     SwitchToRideStatus();
     isFlying = true;
     RandomOffsetWithPlayer();
@@ -217,9 +216,8 @@ public class AIRiderScript : MonoBehaviour {
     // The last child of characterTrans is never touched by this loop; skins come from the children
     // before it.
     int totalSkinCount = characterTrans.childCount - 1;
-    int skinIndex = totalSkinCount;
     // The int overload excludes the upper bound, so with 5 children the index is 0 to 3.
-    skinIndex = Random.Range(0, skinIndex);
+    int skinIndex = Random.Range(0, totalSkinCount);
     for(int i = 0; i < characterTrans.childCount -1; i++)
     {
       if(i == skinIndex)

@@ -24,9 +24,7 @@ public class BowlingPinScript : MonoBehaviour
                 Vector3 normal = collision.contacts[0].normal;
 
                 // Orients the splatter along the first contact's normal.
-                Quaternion quater2 = Quaternion.LookRotation(normal, Vector3.up);
-
-                circlePoolFX.PlayBloodSplatter(pos, quater2);
+                circlePoolFX.PlayBloodSplatter(pos, Quaternion.LookRotation(normal, Vector3.up));
                 circlePoolContainer.CreateNewPinScore(pos);
             }
         }

@@ -137,7 +137,6 @@ public class CirclePoolBallScript : MonoBehaviour
             return;
         }
 
-        PointerEventData eventData = _e as PointerEventData;
         var distan = dottedLineScript.GetDistance();
         // Drags shorter than 1 are ignored: aiming stays active and no ball is spent.
         if (distan < 1)

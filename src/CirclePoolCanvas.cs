@@ -98,7 +98,6 @@ public class CirclePoolCanvas : MonoBehaviour
         // only a positive amount starts the count-up.
         if (add == 0)
         {
-            int score = PlayerPrefs.GetInt(SCORE_CURRENT, 0);
             scoreBgText.text = totalScore.ToString();
             scoreText.text = totalScore.ToString();
         }

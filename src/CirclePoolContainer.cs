@@ -188,8 +188,6 @@ public class CirclePoolContainer : MonoBehaviour
 
     private IEnumerator PinScoreShow(GameObject pinScoreGo)
     {
-        var pinScoreTr = pinScoreGo.transform;
-
         yield break;
     }
 
@@ -244,8 +242,7 @@ public class CirclePoolContainer : MonoBehaviour
     {
         var startTime = 0f;
 
-        var chance = UnityEngine.Random.Range(0, 2);
-        var fchance = (chance == 0) ? -1 : 1; 
+        var fchance = (UnityEngine.Random.Range(0, 2) == 0) ? -1 : 1; 
 
         while (startTime < 0.4f)
         {

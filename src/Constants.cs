@@ -54,8 +54,7 @@ public static class Constants
         if (totalScore >= 10000)
         {
             // At the cap, progress reports 1000 of 1000 so the level bar shows full.
-            int[] returnArray = { 20, 1000, 1000 };
-            return returnArray;
+            return new int[] { 20, 1000, 1000 };
         }
 
         // The cap check above means the loop always finds a row for totals below 10000, so these
@@ -81,9 +80,7 @@ public static class Constants
             }
         }
 
-        int[] returnArray2 = { level, scoreInLevel, leveScore };
-
-        return returnArray2;
+        return new int[] { level, scoreInLevel, leveScore };
     }
 
     /// <summary>

@@ -90,9 +90,7 @@ public class DottedLineScript : MonoBehaviour {
     {
         // Power equals the line length, 15 times the viewport drag distance. This is the same
         // value as GetDistance.
-        float realDis = Vector3.Distance(targetPos, shooterTrans.position);
-
-        return realDis;
+        return Vector3.Distance(targetPos, shooterTrans.position);
     }
 
     public float GetDistance()

@@ -197,9 +197,7 @@ public class MainGameController : MonoBehaviour
     /// <returns></returns>
     public string GetNextCommand()
     {
-        var temp = Random.Range(0, commonds.Length);
-
-        var command = commonds[temp];
+        var command = commonds[Random.Range(0, commonds.Length)];
 
         // After a crouch the next command is always to stand up.
         if (lastCommond.Equals("CROUCH DOWN"))

@@ -215,7 +215,6 @@ public class PlayerRiderScript : MonoBehaviour {
     {
       return;
     }
-    PointerEventData pointerEventData = _e as PointerEventData;
 
     isMoving = true;
     isTouchedDown = false;

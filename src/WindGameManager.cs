@@ -172,8 +172,7 @@ public class WindGameManager : MyGameManager {
 	/***************************** TIMESTAMP CALCULATE *****************************/
 	public static long GetLastTimeStampSeconds() {
 		// A missing key gives 0. A stored string that is not a number makes Convert.ToInt64 throw.
-		long tmpseconds = Convert.ToInt64 (PlayerPrefs.GetString (LAST_OPEN_TIMESTAMP, "0"));
-		return tmpseconds;
+		return Convert.ToInt64 (PlayerPrefs.GetString (LAST_OPEN_TIMESTAMP, "0"));
 	}
 
 	public static void SaveLastTimeStampSeconds() {
