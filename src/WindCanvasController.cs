@@ -167,7 +167,7 @@ public class WindCanvasController : MonoBehaviour
         // prorated: 1500 s away gives a factor of 2.5.
         if((currentStamp - lastRecordStamp) >= 600) // > 10mins
         {
-            float fullFactor = (currentStamp - lastRecordStamp) * 1.0f / 600.0f;
+            float fullFactor = (currentStamp - lastRecordStamp) / 600.0f;
             // Offline payout is the earning value of the current level times the idle factor. For
             // example, a value of 40 with a factor of 2.5 pays 100.
             int offlineMoney = (int)(WindGameManager.GetMoneyEarningValue(WindGameManager.GetMoneyEarningLevel()) * fullFactor);
@@ -612,7 +612,7 @@ public class WindCanvasController : MonoBehaviour
             this.gameMoneyText.text = WindGameManager.ConvertMoneyFormat(this.riderScript.GetCurrentLevelMoney());
             // Progress assumes the race starts at z = -135. For example, z = 288 with an end at
             // 711 gives 0.5.
-            this.gameProgressImg.fillAmount = (playerTrans.position.z + 135) * 1.0f / (this.windContainer.BorderEndZ + 135);
+            this.gameProgressImg.fillAmount = (playerTrans.position.z + 135) / (this.windContainer.BorderEndZ + 135);
 
             float playerZ = playerTrans.position.z;
             int rankNumber = 1;
