@@ -75,11 +75,11 @@ public class CirclePoolBallScript : MonoBehaviour
     void LateUpdate()
     {
         // Ball only move in level
-        Vector3 vector3 = mTrans.position - Vector3.zero;
-        vector3.y = 0;
+        Vector3 fromCenter = mTrans.position - Vector3.zero;
+        fromCenter.y = 0;
         // Beyond 9.7 units from the center horizontally, the whole position, height included, is
         // rescaled to length 9.
-        if (vector3.magnitude > 9.7f)
+        if (fromCenter.magnitude > 9.7f)
         {
             mTrans.position = mTrans.position.normalized * 9;
         }
@@ -137,9 +137,9 @@ public class CirclePoolBallScript : MonoBehaviour
             return;
         }
 
-        var distan = dottedLineScript.GetDistance();
+        var distance = dottedLineScript.GetDistance();
         // Drags shorter than 1 are ignored: aiming stays active and no ball is spent.
-        if (distan < 1)
+        if (distance < 1)
         {
             return;
         }

@@ -117,11 +117,11 @@ public class CirclePoolContainer : MonoBehaviour
     /// </summary>
     public void BlowUpAllPins()
     {
-        var bgEnd = false;
+        var anyBlownUp = false;
 
         // Counts down from the child total instead of rereading childCount, since destroyed pins
         // may remain children until the frame ends.
-        var maxChildCount = pinParent.childCount;
+        var pinsLeft = pinParent.childCount;
 
         for (int i = 0; i < pinParent.childCount; i++)
         {
@@ -129,13 +129,13 @@ public class CirclePoolContainer : MonoBehaviour
             if (bps.IsGonnaBlowUp())
             {
                 bps.BlowUp();
-                bgEnd = true;
-                maxChildCount--;
+                anyBlownUp = true;
+                pinsLeft--;
             }
         }
 
         // Zero left means every pin blew up this pass.
-        if (maxChildCount == 0)
+        if (pinsLeft == 0)
         {
             circlePoolCanvas.OnLevelWin();
             return;
@@ -148,7 +148,7 @@ public class CirclePoolContainer : MonoBehaviour
         }
         
         // The glow pulse plays only when at least one pin blew up and the level did not end.
-        if (bgEnd)
+        if (anyBlownUp)
         {
             StartCoroutine(StartBottomColorChange());
         }
@@ -242,11 +242,11 @@ public class CirclePoolContainer : MonoBehaviour
     {
         var startTime = 0f;
 
-        var fchance = (UnityEngine.Random.Range(0, 2) == 0) ? -1 : 1; 
+        var direction = (UnityEngine.Random.Range(0, 2) == 0) ? -1 : 1; 
 
         while (startTime < 0.4f)
         {
-            transform.eulerAngles += new Vector3(0, 50f, 0) * Time.deltaTime * fchance;
+            transform.eulerAngles += new Vector3(0, 50f, 0) * Time.deltaTime * direction;
             startTime += Time.deltaTime;
             yield return null;
         }

@@ -59,7 +59,7 @@ public static class Constants
 
         // The cap check above means the loop always finds a row for totals below 10000, so these
         // defaults are overwritten.
-        int level = 1, scoreInLevel = 0, leveScore = 10;
+        int level = 1, scoreInLevel = 0, levelScore = 10;
 
         for (int i = 0; i < rankArray.GetLength(0); i++)
         {
@@ -69,18 +69,18 @@ public static class Constants
                 // 算出还需要的分数
                 if (i == 0) {
                     scoreInLevel = totalScore;
-                    leveScore = rankArray[i, 1];
+                    levelScore = rankArray[i, 1];
                 } else {
                     // A total of 130 first falls under 200 (level 5). It reports {5, 30, 100}:
                     // 130-100 earned of 200-100 needed.
                     scoreInLevel = totalScore - rankArray[i - 1, 1];
-                    leveScore = rankArray[i, 1] - rankArray[i - 1, 1];
+                    levelScore = rankArray[i, 1] - rankArray[i - 1, 1];
                 }
                 break;
             }
         }
 
-        return new int[] { level, scoreInLevel, leveScore };
+        return new int[] { level, scoreInLevel, levelScore };
     }
 
     /// <summary>

@@ -47,12 +47,12 @@ public class DottedLineScript : MonoBehaviour {
         Vector3 newPos = Camera.main.ScreenToViewportPoint(new Vector3(touchPos.x, touchPos.y, 0f));
         // The drag is measured in viewport units from the point stored by BeginTouchTime. If that
         // was never called, it is measured from the viewport's corner.
-        Vector3 fullPos = (newPos - firstViewpoint).normalized;
+        Vector3 dragDir = (newPos - firstViewpoint).normalized;
 
         float realDis = Vector3.Distance(newPos, firstViewpoint);
         // The line points opposite the drag, with screen y mapped to world z. A 0.2 downward drag
         // gives a target 3 units along +z.
-        targetPos = shooterTrans.position - new Vector3(fullPos.x, 0, fullPos.y) * realDis * 15;
+        targetPos = shooterTrans.position - new Vector3(dragDir.x, 0, dragDir.y) * realDis * 15;
         lineRenderer.SetPosition(1, targetPos);
 
         // The dot count scales with drag length: a 0.2 drag gives 4 repeats.

@@ -38,16 +38,16 @@ public class MyRandomName
 
     /// <summary>
     /// A first name of that sex, then `middle` more first names (as initials such as "J." when
-    /// isInital), then a last name.
+    /// isInitial), then a last name.
     /// </summary>
-    public string Generate(Sex sex, int middle, bool isInital)
+    public string Generate(Sex sex, int middle, bool isInitial)
     {
         List<string> firstNames = names[sex == Sex.Male ? "male" : "female"];
         List<string> parts = new List<string> { Pick(firstNames) };
         for (int i = 0; i < middle; i++)
         {
             string name = Pick(firstNames);
-            parts.Add(isInital ? name[0] + "." : name);
+            parts.Add(isInitial ? name[0] + "." : name);
         }
         parts.Add(Pick(names["last"]));
         return string.Join(" ", parts);

@@ -506,7 +506,7 @@ public class WindCanvasController : MonoBehaviour
 
         this.moneySaveFactor = saveMoneyFactor;
 
-        MyRandomName ninja_r = new MyRandomName(new System.Random());
+        MyRandomName randomName = new MyRandomName(new System.Random());
         Transform ranklist = this.RankView.transform.Find("RankListView");
         int childCount = ranklist.childCount;
         for (int i = 0; i < childCount; i++)
@@ -519,7 +519,7 @@ public class WindCanvasController : MonoBehaviour
             }
             else
             {
-                string name = ninja_r.Generate((Sex)(UnityEngine.Random.Range(0, 2) == 0 ? 1 : 0), 0, false);
+                string name = randomName.Generate((Sex)(UnityEngine.Random.Range(0, 2) == 0 ? 1 : 0), 0, false);
                 ranklist.GetChild(i).Find("Name").GetComponent<Text>().text = name;
 
                 // Riders ranked above the player get larger money ranges, clamped to 0.1–3. For
